@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Fades the _Illum alpha of renderers on this object and its parents over lifeCycle seconds, then
+/// destroys the object.
+/// </summary>
+public class FadeInOut : MonoBehaviour {    
+    private float startTime;	
+
+    public float lifeCycle = 2f;
+
+    void Start () {
+    }
+    private List<Material> list_Mat = new List<Material>();
+    void Awake(){    
+        startTime = Time.time;	
+        List<MeshRenderer> arr2 = new List<MeshRenderer>( GetComponentsInParent<MeshRenderer>());
+        
+        // Without renderers the component is disabled, so Update never runs and the object is
+        // never destroyed.
+        if(arr2 == null || arr2.Count <= 0){
+            enabled=false;
+            return;
+        }
+        foreach (var item in arr2)
+        {
+            // Renderer.material gives a per-renderer copy, so the fade does not touch the shared
+            // material.
+            list_Mat.Add(item.material);
+        }
+        
+    }
+
+    void Update () {
+        float alpha = Time.time - startTime;
+        if(alpha > lifeCycle){
+            Destroy(gameObject);
+            return;
+        }
+        // Alpha equals the seconds remaining. With lifeCycle 2 it starts at 2 and only falls below
+        // 1 after one second.
+        float tem_alpha = lifeCycle - alpha;        
+        if(list_Mat != null &&list_Mat.Count > 0)
+        {
+            for (int i = 0; i < list_Mat.Count; i++)
+            {
+                Material itemyy = list_Mat[i];
+                var color = itemyy.GetColor("_Illum");
+                color.a = tem_alpha;
+                itemyy.SetColor("_Illum", color);
+            }
+            
+        }        
+  
+    }
+}
