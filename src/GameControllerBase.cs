@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public abstract class GameControllerBase : MonoBehaviour {
 
-    private const int INIT_LIFE = 10;
+    protected const int INIT_LIFE = 10;
     /// <summary>
     /// Every game starts with INIT_LIFE, which is 10.
     /// </summary>
-    private int mLife = INIT_LIFE;
+    protected int mLife = INIT_LIFE;
 
     // 数据库服务类
     private BaseDatabase mDataBaseService;

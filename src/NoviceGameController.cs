@@ -450,28 +450,6 @@ public class NoviceGameController : GameController
         return "_null";
     }
 
-    /// <summary>
-    /// A leap value of 1 lands at 1 + 3·flytime beats, so flytime 2 gives 7. Any other value lands
-    /// after flytime beats.
-    /// </summary>
-    int GetbeatDataFlyTime(int LeapPosAndCount, int flytime)
-    {
-        int NoNeedLeapFlyTime = 1;
-        int beartimer = 0;
-
-        if (LeapPosAndCount == 1)
-        {
-            NoNeedLeapFlyTime = 3;
-
-            beartimer = 1 + NoNeedLeapFlyTime * flytime;
-        }
-        else
-        {
-            beartimer = flytime;
-        }
-        return beartimer;
-    }
-
     public void Novice_UI_PerfectHit(int NotewavIndex, int _Index)
     {
         if (!uIController.NoviceBG.activeSelf)

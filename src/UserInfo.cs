@@ -5,7 +5,7 @@ using SQLite4Unity3d;
 /// <summary>
 /// One stored player profile row; DataServicePlayer keeps only a single row in the table.
 /// </summary>
-[Serializable]
+[Serializable, Table("Player")]
 public class PlayerBean
 {
     [PrimaryKey, AutoIncrement]
@@ -28,9 +28,11 @@ public class PlayerBean
     public string avatarUrl { get; set; }
     public string style { get; set; }
     public bool isVip { get; set; }
+    [Column("pveLevel")]
     public int level { get; set; }
     public int exp { get; set; }
     public float progress { get; set; }
+    [Column("coinsCount")]
     public int gold { get; set; }
     public int totalScore { get; set; }
     public int pvpLevel { get; set; }
@@ -307,12 +309,20 @@ public class DataServiceScore : BaseDatabase
         return _score;
     }
 
+    /// <summary>
+    /// Keeps the best score: a lower one leaves the stored row as it is.
+    /// </summary>
     public void SaveScore(int score)
     {
+        if (score > GetScore().bestScore)
+        {
+            _score.bestScore = score;
+            _connection.Update(_score);
+        }
     }
 
     public int GetBestScore()
     {
-        return 1;
+        return GetScore().bestScore;
     }
 }
