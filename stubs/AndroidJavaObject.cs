@@ -14,6 +14,13 @@ namespace UnityEngine
 
         public AndroidJavaObject(string className, params object[] args) { }
 
+        /// <summary>A new phone: nothing loaded.</summary>
+        internal static void ResetPlugin()
+        {
+            length = position = playedFrom = 0;
+            playing = false;
+        }
+
         static float Current
         {
             get { return playing ? Math.Min(length, position + Time.unscaledTime - playedFrom) : position; }

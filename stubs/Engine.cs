@@ -471,10 +471,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Empties the scene and resets time, input and PlayerPrefs.</summary>
+        /// <summary>Empties the scene and resets time, input, PlayerPrefs and the sound plugin.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.all.ToArray()) go.destroyed = true;
+            foreach (var go in GameObject.all.ToArray())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             GameObject.all.Clear();
             behaviours.Clear();
             coroutines.Clear();
@@ -484,6 +488,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Input.SetTouches();
             PlayerPrefs.DeleteAll();
+            AndroidJavaObject.ResetPlugin();
         }
     }
 
