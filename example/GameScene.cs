@@ -117,7 +117,7 @@ public class GameScene
         UI.Countstext = MakeText(canvas, "Countstext");
         UI.Countstext.gameObject.AddComponent<TextSpacing>();
         UI.EvaluateImage = Child(canvas, "EvaluateImage", false).AddComponent<Image>();
-        Legacy(UI.EvaluateImage.gameObject, 1, "dianji", "huaping");
+        Legacy(UI.EvaluateImage.gameObject, 2, "dianji", "huaping");
         UI.EvaluatePanel = Child(canvas, "EvaluatePanel");
         UI.LevelText = MakeText(canvas, "LevelText");
         UI.ScoreText = MakeText(canvas, "ScoreText");

@@ -30,6 +30,29 @@ public class GameFlowTests
     }
 
     [Fact]
+    public void TutorialBoardMarkersAndHints()
+    {
+        GameScene scene = Helpers.Scene();
+        Assert.Equal("guide_0", scene.Evaluate.EvaluateUIImage.sprite.name);
+        scene.Play(new[] { "0.5 click EvaluateButton" });
+        Assert.Equal("guide_1", scene.Evaluate.EvaluateUIImage.sprite.name);
+        // The second OK slides the board out; the song starts at 4.54; right gems land at 2 and 3 s.
+        scene.Play(new[] { "1.0 click EvaluateButton", "5.6 end" });
+        Assert.False(scene.UI.EvaluatePanel.activeSelf);
+        Assert.True(scene.UI.EvaluateImage.gameObject.activeSelf);
+        Assert.Equal("hint_right", scene.UI.EvaluateImage.sprite.name);
+        Assert.True(scene.UI.EvaluateImage.GetComponent<Animation>().IsPlaying("dianji"));
+        Assert.Equal(new[] { "marker_normal", "marker_normal", "marker_right", "marker_right", "marker_normal" },
+            System.Array.ConvertAll(scene.Markers.MyAniamtion, m => m.GetComponent<UnityEngine.UI.Image>().sprite.name)[0..5]);
+        Assert.True(scene.Markers.MyAniamtion[1].GetComponent<Animation>().IsPlaying("Enlarge"));
+
+        scene.Play(new[] { "6.89 tap right", "7.54 tap right" });
+        var hints = System.Array.FindAll(scene.UI.NoviceBG.GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.sprite.name.StartsWith("hint"));
+        Assert.Equal(new[] { "hint_normal", "hint_perfect" }, System.Array.ConvertAll(hints, i => i.sprite.name));
+        Assert.Equal("1 more sets", scene.UI.Countstext.text);
+    }
+
+    [Fact]
     public void SkipClearsScoresAndStartsTheMainGameAtLevelOne()
     {
         GameScene scene = Helpers.Scene();
