@@ -93,10 +93,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener
 
     protected void _OnDisable()
     {
-        IsGaming = false;
-        musicInterface.StopPlay();
-        ClearAnyNoteList();
-        ClearAnyEffectList();
+        StopGame();
     }
 
     public virtual void InitConfig()
@@ -315,7 +312,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener
     /// </summary>
     public override void PlayPromptAnimation(int animationNub, int animNub)
     {
-        Player_AvatarContrillerBase avatar = animNub == 0 ? (Player_AvatarContrillerBase)leftPlayer_AvatarController : rightPlayer_AvatarController;
+        Player_AvatarContrillerBase avatar = Avatar(animNub);
         switch (animationNub)
         {
             case 1:
@@ -334,6 +331,11 @@ public class GameController : GameControllerBase, IMusicBeatsListener
                 avatar.player_Miss_Animation();
                 break;
         }
+    }
+
+    Player_AvatarContrillerBase Avatar(int side)
+    {
+        return side == 0 ? (Player_AvatarContrillerBase)leftPlayer_AvatarController : rightPlayer_AvatarController;
     }
 
     public override void PlayAudio(string audioName)
@@ -376,14 +378,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener
         if (note == null || deviation > note.minDeviationBeatTime)
         {
             Debug.Log((swipe ? "Swipe " : "Tap ") + side + " no note in reach");
-            if (side == "left")
-            {
-                leftPlayer_AvatarController.player_Hit_Animation();
-            }
-            else
-            {
-                rightPlayer_AvatarController.player_Hit_Animation();
-            }
+            Avatar(side == "left" ? 0 : 1).player_Hit_Animation();
             return;
         }
         bool bomb = note.GOType == (int)GameConfig.PrefabEnum.Bomb || note.GOType == (int)GameConfig.PrefabEnum.Grenade;

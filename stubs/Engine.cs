@@ -371,16 +371,22 @@ namespace UnityEngine
             public float due;
         }
 
-        /// <summary>Sends a message to the most derived class that declares it, private or public.</summary>
-        internal static void Send(Behaviour target, string message)
+        /// <summary>The parameterless method of that name on the most derived class that declares
+        /// it, private or public.</summary>
+        static MethodInfo Message(Type type, string name)
         {
-            Type type = target.GetType();
-            if (!messages.TryGetValue((type, message), out var method))
+            if (!messages.TryGetValue((type, name), out var method))
             {
                 for (Type t = type; method == null && t != null && t != typeof(Behaviour); t = t.BaseType)
-                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                messages[(type, message)] = method;
+                    method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                messages[(type, name)] = method;
             }
+            return method;
+        }
+
+        internal static void Send(Behaviour target, string message)
+        {
+            MethodInfo method = Message(target.GetType(), message);
             if (method == null) return;
             try
             {
@@ -433,11 +439,8 @@ namespace UnityEngine
 
         static void SendInvoke(MonoBehaviour owner, string name)
         {
-            MethodInfo method = null;
-            for (Type t = owner.GetType(); method == null && t != null; t = t.BaseType)
-                method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            if (method == null) Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
-            else method.Invoke(owner, null);
+            if (Message(owner.GetType(), name) == null) Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
+            else Send(owner, name);
         }
 
         static void DestroyNow(Object obj)

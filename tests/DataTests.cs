@@ -178,9 +178,11 @@ public class DataTests
     [Fact]
     public void LogFileIsWrittenAndReadBackFirst()
     {
-        string file = Path.Combine(Path.GetTempPath(), "log-" + System.Guid.NewGuid().ToString("N") + ".txt");
+        // Only this test touches LogManager, so its path is read from the folder set here.
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        string file = Path.Combine(Application.persistentDataPath, "log.txt");
         File.WriteAllText(file, "earlier\r\n");
-        LogManager.path = file;
+        Assert.Equal(Application.persistentDataPath + "/log.txt", LogManager.path);
         LogManager.sb.Clear();
 
         Helpers.Log(() =>
