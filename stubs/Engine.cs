@@ -32,7 +32,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object other ? this == other : o is null && destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public static implicit operator bool(Object o) { return o != null; }
 
         /// <summary>A copy of the object, its children and its components with their field values;
         /// references inside the copied tree point at the copies.</summary>
@@ -284,8 +283,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(r => ReferenceEquals(r.owner, this)); }
 
         public void Invoke(string methodName, float time)
         {
