@@ -269,7 +269,7 @@ public class GameScene
     }
 
     /// <summary>
-    /// A finger down in one frame and up in the next; a swipe moves 200 pixels in its first frame.
+    /// A finger down in one frame and up in the next; a swipe moves 100 pixels in its first frame.
     /// </summary>
     public void Gesture(bool swipe, bool left)
     {

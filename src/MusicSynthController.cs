@@ -149,25 +149,24 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
         // NotesValue must parse as an integer, otherwise Int32.Parse throws.
         int notesValue = Int32.Parse(List_CurWave[HalfBeatIndex].NotesValue); //获取当前拍子值
         int nextHalfBeatIndex = (HalfBeatIndex + 1 >= 8) ? 0 : HalfBeatIndex + 1; //后半拍索引
-        // Two half-beats per beat, so half-beats 0 to 7 map to beats 0 to 3.
+        // Two half-beats per beat, so half-beats 0 to 7 map to beats 0 to 3; beat b is row b * 2.
         int curBeatIndex = HalfBeatIndex / 2;   //当前索引
-        int curBeatIndexValue = Int32.Parse(List_CurWave[curBeatIndex].NotesValue); //当前值的拍子
+        int curBeatIndexValue = Int32.Parse(List_CurWave[curBeatIndex * 2].NotesValue); //当前值的拍子
 
         //当前拍数的下一拍值
         int nextBeatIndex = (curBeatIndex + 1 <= 3) ? curBeatIndex + 1 : 0;
         //nextBeatIndexValue 如果下一个小节的第一个值
         int nextBeatIndexValue;
-        if (nextBeatIndex <= 3)
+        if (curBeatIndex < 3)
         {
-            nextBeatIndexValue = Int32.Parse(List_CurWave[nextBeatIndex].NotesValue);
+            nextBeatIndexValue = Int32.Parse(List_CurWave[nextBeatIndex * 2].NotesValue);
         }
         else
         {
             int bepState = MusicWaveIndex + 1;
-            List<Notes> notes = thisStage.bars[bepState];
             if (bepState < thisStage.bars.Count)
             {
-                nextBeatIndexValue = Int32.Parse(notes[nextBeatIndex].NotesValue);
+                nextBeatIndexValue = Int32.Parse(thisStage.bars[bepState][0].NotesValue);
             }
             else
             {

@@ -17,7 +17,7 @@ public class MusicTests
 
         void Add(string e) { Events.Add(e + " @" + Music.GetCurrentPlayTime().ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)); }
         public void OnMusicStart() { Add("start"); }
-        public void OnBeat(int wave, int beat, int beatValue, int nextBeat, int nextBeatValue) { Add("beat " + wave + "." + beat); }
+        public void OnBeat(int wave, int beat, int beatValue, int nextBeat, int nextBeatValue) { Add("beat " + wave + "." + beat + "=" + beatValue + ">" + nextBeat + "=" + nextBeatValue); }
         public void OnHalfBeat(int wave, int halfBeat, int value) { Add("half " + wave + "." + halfBeat + "=" + value); }
         public void OnMusicNextWave(List<Notes> notes, List<Notes> nextNotes) { Add("wave " + (notes == null ? "-" : notes[0].NotesValue) + " " + (nextNotes == null ? "-" : nextNotes[0].NotesValue)); }
         public void OnMusicEnd() { Add("end"); }
@@ -44,7 +44,7 @@ public class MusicTests
 
         List<string> e = recorder.Events;
         Assert.Equal("start @0.00", e[0]);
-        Assert.Equal(new[] { "beat 1.0", "half 1.0=102000", "wave 102000 000302", "half 1.1=0", "beat 1.1", "half 1.2=0" }, e.GetRange(1, 6).ConvertAll(x => x.Split(" @")[0]));
+        Assert.Equal(new[] { "beat 1.0=102000>1=0", "half 1.0=102000", "wave 102000 000302", "half 1.1=0", "beat 1.1=0>2=502", "half 1.2=0" }, e.GetRange(1, 6).ConvertAll(x => x.Split(" @")[0]));
         foreach (string half in e.FindAll(x => x.StartsWith("half")))
         {
             string[] parts = half.Split(' ', '.', '=', '@');
@@ -56,6 +56,9 @@ public class MusicTests
         Assert.Contains("wave 000000 - @3.76", e);
         Assert.Equal(3 * 8, e.FindAll(x => x.StartsWith("half")).Count);
         Assert.Equal(3 * 4, e.FindAll(x => x.StartsWith("beat")).Count);
+        // A beat's value is its bar's row beat * 2; after a bar's last beat, the next bar's first row.
+        Assert.Equal(new[] { "beat 1.2=502>3=0", "beat 1.3=0>0=302", "beat 2.0=302>1=0", "beat 2.1=0>2=402000", "beat 2.2=402000>3=0", "beat 2.3=0>0=0", "beat 3.0=0>1=0", "beat 3.1=0>2=0", "beat 3.2=0>3=0", "beat 3.3=0>0=0" },
+            e.FindAll(x => x.StartsWith("beat")).ConvertAll(x => x.Split(" @")[0]).GetRange(2, 10));
         Assert.Equal("end @7.00", e[e.Count - 1]);
         Assert.Single(e.FindAll(x => x.StartsWith("end")));
     }
