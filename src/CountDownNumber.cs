@@ -58,9 +58,9 @@ public class CountDownNumber : MonoBehaviour
         if(GameController.HasFocus == false){
             return;
         }
-        // Time.fixedDeltaTime is not scaled by Time.timeScale, so the count keeps running while
-        // time is paused at 0. At a 0.02 step, one digit lasts 50 frames.
-        _TemDeltaTime += Time.fixedDeltaTime;
+        // Time.unscaledDeltaTime is not scaled by Time.timeScale, so the count keeps running while
+        // time is paused at 0, and one digit lasts a second at any frame rate.
+        _TemDeltaTime += Time.unscaledDeltaTime;
         // Subtracting 1 instead of zeroing carries the leftover fraction into the next second.
         if (_TemDeltaTime >= 1.0f)
         {
@@ -93,11 +93,11 @@ public class CountDownNumber : MonoBehaviour
                 waitTime = 0;
             } 
         }
-        waitTime += Time.fixedDeltaTime;
-        // Each digit holds full size for 0.3, then loses 10% per frame at a 0.02 step (0.02 × 5).
-        // From 1.5 it passes 0.2 after 20 frames and snaps to 0.
+        waitTime += Time.unscaledDeltaTime;
+        // Each digit holds full size for 0.3 s, then loses 10% per frame at 0.02 s a frame
+        // (0.02 × 5). From 1.5 it passes 0.2 after 20 such frames and snaps to 0.
         if(waitTime >= 0.3f){
-                _scale = Mathf.Lerp(_scale, 0.0f, Time.fixedDeltaTime * 5);
+                _scale = Mathf.Lerp(_scale, 0.0f, Time.unscaledDeltaTime * 5);
             if(_scale <= 0.2f){
                 _scale = 0.0f;
             }

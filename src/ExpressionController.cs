@@ -95,7 +95,7 @@ public class ExpressionController : MonoBehaviour
         }
         else if (GetLeftPlayer_Curent_hitState() == 1 && GetRightPlayer_Curent_hitState() == 5)        //右边失误
         {
-            StartCoroutine(L_R_player_Angry_Animation("left"));
+            StartCoroutine(L_R_player_Ridicule_Animation("left"));
             StartCoroutine(L_R_player_Bomo_Miss_Animation("right"));
         }
         else if (GetLeftPlayer_Curent_hitState() == 2 && GetRightPlayer_Curent_hitState() == 0)        //右边鄙视

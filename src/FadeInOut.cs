@@ -32,15 +32,22 @@ public class FadeInOut : MonoBehaviour {
         
     }
 
+    void OnDestroy(){
+        // Frees the per-renderer copies, which are not destroyed with the object.
+        foreach (var mat in list_Mat)
+        {
+            Destroy(mat);
+        }
+    }
+
     void Update () {
         float alpha = Time.time - startTime;
         if(alpha > lifeCycle){
             Destroy(gameObject);
             return;
         }
-        // Alpha equals the seconds remaining. With lifeCycle 2 it starts at 2 and only falls below
-        // 1 after one second.
-        float tem_alpha = lifeCycle - alpha;        
+        // Alpha is the share of lifeCycle remaining, so it falls from 1 to 0 over the whole life.
+        float tem_alpha = (lifeCycle - alpha) / lifeCycle;        
         if(list_Mat != null &&list_Mat.Count > 0)
         {
             for (int i = 0; i < list_Mat.Count; i++)

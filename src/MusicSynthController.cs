@@ -110,11 +110,15 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
                 }
 
                 List_CurWave = thisStage.bars[MusicWaveIndex];
-                // An empty bar is skipped by exactly one step; the next bar is read without
-                // checking that it exists or that it is also non-empty.
+                // An empty bar is skipped by exactly one step; an empty last bar ends the bars,
+                // and the next bar is read without checking that it is also non-empty.
                 if (List_CurWave != null && List_CurWave.Count <= 0)
                 {
                     MusicWaveIndex = MusicWaveIndex + 1;
+                    if (MusicWaveIndex >= thisStage.bars.Count)
+                    {
+                        return;
+                    }
                     List_CurWave = thisStage.bars[MusicWaveIndex];
                 }
 
@@ -164,7 +168,7 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
         else
         {
             int bepState = MusicWaveIndex + 1;
-            if (bepState < thisStage.bars.Count)
+            if (bepState < thisStage.bars.Count && thisStage.bars[bepState].Count > 0)
             {
                 nextBeatIndexValue = Int32.Parse(thisStage.bars[bepState][0].NotesValue);
             }
@@ -294,11 +298,12 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
         // With a 2 s bar, rewinding 3 bars moves back 6 s.
         float backSecond = (float) (BackForWave * OneWaveSongTime);
 
-        // Rewinding past the start clamps to time 0 and restarts from bar 0 and half-beat 0.
+        // Rewinding past the start clamps to time 0 and restarts from bar 1, where StartPlay
+        // begins, and half-beat 0.
         if (mapController._nowPlaying.time - backSecond <= 0)
         {
             mapController._nowPlaying.time = 0;
-            MusicWaveIndex = 0;
+            MusicWaveIndex = 1;
             HalfBeatIndex = 0;
         }
         else

@@ -219,6 +219,7 @@ public class NoviceGameController : GameController
         IsGaming = false;
         mAutoLoopOn = true;
 
+        beatDatas.Clear();
         m_Index = -1;
 
         loopCount = 0;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float unscaledTime;
         public static float unscaledDeltaTime;
         public static float timeScale = 1;
-        public static float fixedDeltaTime = 0.02f;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: objects, components, the message calls (Awake, OnEnable, Start,
-// Update, OnDisable), coroutines, Invoke, Instantiate and Destroy, and the frame loop that the
-// host drives with Engine.RunFrame. No rendering, physics or sound.
+// Update, OnDisable, OnDestroy), coroutines, Invoke, Instantiate and Destroy, and the frame loop
+// that the host drives with Engine.RunFrame. No rendering, physics or sound.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -430,7 +430,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (!b.destroyed && b.isActiveAndEnabled && b is IFrameAdvance a) a.Advance();
 
-            foreach (var obj in pendingDestroys.ToArray()) DestroyNow(obj);
+            for (int i = 0; i < pendingDestroys.Count; i++) DestroyNow(pendingDestroys[i]);
             pendingDestroys.Clear();
         }
 
@@ -458,10 +458,12 @@ namespace UnityEngine
                 Forget(c);
                 c.gameObject.components.Remove(c);
             }
+            else obj.destroyed = true;
         }
 
         static void Forget(Component c)
         {
+            if (c is Behaviour awake && awake.awoken && !c.destroyed) Send(awake, "OnDestroy");
             c.destroyed = true;
             if (c is Behaviour b)
             {

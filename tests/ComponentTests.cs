@@ -192,6 +192,9 @@ public class ComponentTests
         miss.AddComponent<MeshRenderer>();
         miss.AddComponent<FadeInOut>().lifeCycle = 1;
         var bare = new GameObject("bare").AddComponent<FadeInOut>();
+        var slow = new GameObject("slow");
+        slow.AddComponent<MeshRenderer>();
+        slow.AddComponent<FadeInOut>();
         var perfect = new GameObject("perfect");
         perfect.AddComponent<ParticleAutoDestruction>();
         var sparks = new GameObject("sparks");
@@ -203,6 +206,7 @@ public class ComponentTests
         Assert.True(empty == null);
         Assert.False(bare.enabled);
         Assert.Equal(0.9f, miss.GetComponent<MeshRenderer>().material.GetColor("_Illum").a, 2);
+        Assert.Equal(0.95f, slow.GetComponent<MeshRenderer>().material.GetColor("_Illum").a, 2);
         Helpers.Frames(0.5f);
         Assert.True(perfect == null);
         Assert.False(miss == null);

@@ -19,17 +19,22 @@ public class MusicTests
         public void OnMusicStart() { Add("start"); }
         public void OnBeat(int wave, int beat, int beatValue, int nextBeat, int nextBeatValue) { Add("beat " + wave + "." + beat + "=" + beatValue + ">" + nextBeat + "=" + nextBeatValue); }
         public void OnHalfBeat(int wave, int halfBeat, int value) { Add("half " + wave + "." + halfBeat + "=" + value); }
-        public void OnMusicNextWave(List<Notes> notes, List<Notes> nextNotes) { Add("wave " + (notes == null ? "-" : notes[0].NotesValue) + " " + (nextNotes == null ? "-" : nextNotes[0].NotesValue)); }
+        public void OnMusicNextWave(List<Notes> notes, List<Notes> nextNotes) { Add("wave " + (notes?.Find(n => true)?.NotesValue ?? "-") + " " + (nextNotes?.Find(n => true)?.NotesValue ?? "-")); }
         public void OnMusicEnd() { Add("end"); }
     }
 
-    static Recorder StartSugar()
+    static Recorder StartSugar(System.Func<string, string> chart = null)
     {
         GameScene scene = Helpers.Scene();
         scene.Tutorial.gameObject.SetActive(false);
         var recorder = new Recorder { Music = scene.Music };
         scene.Music.SetGameController(recorder);
         scene.Music.LoadSingleAsset("Sugar", null);
+        if (chart != null)
+        {
+            string sm = Path.Combine(Application.persistentDataPath, "Songs", "Sugar", "Sugar.sm");
+            File.WriteAllText(sm, chart(File.ReadAllText(sm)));
+        }
         var level = new LevelConfig();
         level.InitConfig();
         scene.Music.StartPlay(level.GetLevelDataWitchLevel(1));
@@ -61,6 +66,11 @@ public class MusicTests
             e.FindAll(x => x.StartsWith("beat")).ConvertAll(x => x.Split(" @")[0]).GetRange(2, 10));
         Assert.Equal("end @7.00", e[e.Count - 1]);
         Assert.Single(e.FindAll(x => x.StartsWith("end")));
+
+        // An empty last bar ends the bars; the end still comes when the song stops.
+        recorder = StartSugar(sm => sm.TrimEnd().TrimEnd(';') + ",\n;\n");
+        Helpers.Frames(8);
+        Assert.Equal("end @7.00", recorder.Events[recorder.Events.Count - 1]);
     }
 
     [Fact]
@@ -95,6 +105,14 @@ public class MusicTests
         Helpers.Frames(8);
         Assert.Equal(count, recorder.Events.Count);
         Assert.False(music.GetMusicPlaying());
+
+        // Rewinding within the first bars starts again from bar 1, which time 0 maps to.
+        recorder = StartSugar();
+        Helpers.Frames(1.1f);
+        recorder.Music.BackForSeconds();
+        count = recorder.Events.Count;
+        Helpers.Frames(0.1f);
+        Assert.StartsWith("beat 1.0=102000", recorder.Events[count]);
     }
 
     [Fact]

@@ -57,8 +57,9 @@ namespace belvolor.LogSystem
 
         public static void WriteLogToFile()
         {
-            // FileMode.Create replaces the whole file with sb. Once any log call has run, sb
-            // already holds the old file's lines. WriteLine adds one more line break at the end.
+            // FileMode.Create replaces the whole file with sb, which InitLog has given the old
+            // file's lines. WriteLine adds one more line break at the end.
+            InitLog();
             FileStream fs1 = new FileStream(path, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs1, Encoding.Default);
             sw.WriteLine(sb.ToString());
