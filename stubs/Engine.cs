@@ -463,10 +463,10 @@ namespace UnityEngine
 
         static void Forget(Component c)
         {
-            if (c is Behaviour awake && awake.awoken && !c.destroyed) Send(awake, "OnDestroy");
             c.destroyed = true;
             if (c is Behaviour b)
             {
+                if (b.awoken) Send(b, "OnDestroy");
                 behaviours.Remove(b);
                 coroutines.RemoveAll(r => ReferenceEquals(r.owner, b));
                 invokes.RemoveAll(i => ReferenceEquals(i.owner, b));
