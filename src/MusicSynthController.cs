@@ -152,7 +152,6 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
     {
         // NotesValue must parse as an integer, otherwise Int32.Parse throws.
         int notesValue = Int32.Parse(List_CurWave[HalfBeatIndex].NotesValue); //获取当前拍子值
-        int nextHalfBeatIndex = (HalfBeatIndex + 1 >= 8) ? 0 : HalfBeatIndex + 1; //后半拍索引
         // Two half-beats per beat, so half-beats 0 to 7 map to beats 0 to 3; beat b is row b * 2.
         int curBeatIndex = HalfBeatIndex / 2;   //当前索引
         int curBeatIndexValue = Int32.Parse(List_CurWave[curBeatIndex * 2].NotesValue); //当前值的拍子
@@ -167,10 +166,10 @@ public class MusicSynthController : MonoBehaviour, IMusicInterface
         }
         else
         {
-            int bepState = MusicWaveIndex + 1;
-            if (bepState < thisStage.bars.Count && thisStage.bars[bepState].Count > 0)
+            int nextWaveIndex = MusicWaveIndex + 1;
+            if (nextWaveIndex < thisStage.bars.Count && thisStage.bars[nextWaveIndex].Count > 0)
             {
-                nextBeatIndexValue = Int32.Parse(thisStage.bars[bepState][0].NotesValue);
+                nextBeatIndexValue = Int32.Parse(thisStage.bars[nextWaveIndex][0].NotesValue);
             }
             else
             {
