@@ -462,13 +462,13 @@ public class NoviceGameController : GameController
         // use the first row and even waves use the fifth row.
         int BeatData_Index = _Index / 2;
 
-        Image HintInformation2 = Instantiate(HintInformation) as Image;
+        Image HintImage = Instantiate(HintInformation);
 
-        HintInformation2.rectTransform.SetParent(uIController.NoviceBG.GetComponent<RectTransform>());
+        HintImage.rectTransform.SetParent(uIController.NoviceBG.GetComponent<RectTransform>());
 
-        HintInformation2.rectTransform.localScale = new Vector3(1, 1, 1);
+        HintImage.rectTransform.localScale = Vector3.one;
 
-        HintInformation2.sprite = perfect_sprite;
+        HintImage.sprite = perfect_sprite;
 
         Vector3 ve = Firstchide.anchoredPosition3D;
 
@@ -481,7 +481,7 @@ public class NoviceGameController : GameController
             ve = new Vector3(imageEffect.MyAniamtion[BeatData_Index].GetComponent<RectTransform>().anchoredPosition3D.x, Thefifthchide.anchoredPosition3D.y, Thefifthchide.anchoredPosition3D.z);
         }
 
-        HintInformation2.rectTransform.anchoredPosition3D = ve;
+        HintImage.rectTransform.anchoredPosition3D = ve;
     }
 
     public void Novice_UI_OtherHit()
@@ -496,43 +496,43 @@ public class NoviceGameController : GameController
             return;
         }
 
-        // One wave spans eight beats. bb is how far playback is into the current wave, from 0 to
-        // 1.
+        // One wave spans eight beats. WaveProgress is how far playback is into the current wave,
+        // from 0 to 1.
         WaveTime = musicInterface.GetBeatTime() * 8;
 
         float TimeIndex = getCurrentPlayTime() + musicInterface.GetMusicOffset();
 
-        float aa = TimeIndex - m_Index * WaveTime;
+        float WavePastTime = TimeIndex - m_Index * WaveTime;
 
-        float bb = aa / WaveTime;
+        float WaveProgress = WavePastTime / WaveTime;
 
-        Image HintInformation2 = Instantiate(HintInformation) as Image;
+        Image HintImage = Instantiate(HintInformation);
 
-        HintInformation2.rectTransform.SetParent(uIController.NoviceBG.GetComponent<RectTransform>());
+        HintImage.rectTransform.SetParent(uIController.NoviceBG.GetComponent<RectTransform>());
 
-        HintInformation2.rectTransform.localScale = new Vector3(1, 1, 1);
+        HintImage.rectTransform.localScale = Vector3.one;
 
-        HintInformation2.sprite = Normal_sprite;
+        HintImage.sprite = Normal_sprite;
 
         Vector3 ve = Firstchide.anchoredPosition3D;
 
         float Index_X;
 
         // The first half of a wave maps to the upper row and the second half to the lower one. For
-        // example, with bb = 0.25 the x is 0.25/0.5·560 + 40 = 320. The cut at 0.4375 instead of
-        // 0.5 sends the last eighth to the lower row.
-        if (bb <= 0.4375f)
+        // example, with WaveProgress = 0.25 the x is 0.25/0.5·560 + 40 = 320. The cut at 0.4375
+        // instead of 0.5 sends the last eighth to the lower row.
+        if (WaveProgress <= 0.4375f)
         {
-            Index_X = bb / 0.5f * WaveWidth + InitPostion;
+            Index_X = WaveProgress / 0.5f * WaveWidth + InitPostion;
             ve = new Vector3(Index_X, Firstchide.anchoredPosition3D.y, Firstchide.anchoredPosition3D.z);
         }
         else
         {
-            Index_X = (bb - 0.5f) / 0.5f * WaveWidth + InitPostion;
+            Index_X = (WaveProgress - 0.5f) / 0.5f * WaveWidth + InitPostion;
             ve = new Vector3(Index_X, Thefifthchide.anchoredPosition3D.y, Thefifthchide.anchoredPosition3D.z);
         }
 
-        HintInformation2.rectTransform.anchoredPosition3D = ve;
+        HintImage.rectTransform.anchoredPosition3D = ve;
     }
 
     public override void InitConfig()
