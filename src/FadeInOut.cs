@@ -15,15 +15,15 @@ public class FadeInOut : MonoBehaviour {
     private List<Material> list_Mat = new List<Material>();
     void Awake(){    
         startTime = Time.time;	
-        List<MeshRenderer> arr2 = new List<MeshRenderer>( GetComponentsInParent<MeshRenderer>());
+        List<MeshRenderer> renderers = new List<MeshRenderer>( GetComponentsInParent<MeshRenderer>());
         
         // Without renderers the component is disabled, so Update never runs and the object is
         // never destroyed.
-        if(arr2 == null || arr2.Count <= 0){
+        if(renderers == null || renderers.Count <= 0){
             enabled=false;
             return;
         }
-        foreach (var item in arr2)
+        foreach (var item in renderers)
         {
             // Renderer.material gives a per-renderer copy, so the fade does not touch the shared
             // material.
@@ -41,21 +41,21 @@ public class FadeInOut : MonoBehaviour {
     }
 
     void Update () {
-        float alpha = Time.time - startTime;
-        if(alpha > lifeCycle){
+        float age = Time.time - startTime;
+        if(age > lifeCycle){
             Destroy(gameObject);
             return;
         }
         // Alpha is the share of lifeCycle remaining, so it falls from 1 to 0 over the whole life.
-        float tem_alpha = (lifeCycle - alpha) / lifeCycle;        
+        float alpha = (lifeCycle - age) / lifeCycle;        
         if(list_Mat != null &&list_Mat.Count > 0)
         {
             for (int i = 0; i < list_Mat.Count; i++)
             {
-                Material itemyy = list_Mat[i];
-                var color = itemyy.GetColor("_Illum");
-                color.a = tem_alpha;
-                itemyy.SetColor("_Illum", color);
+                Material material = list_Mat[i];
+                var color = material.GetColor("_Illum");
+                color.a = alpha;
+                material.SetColor("_Illum", color);
             }
             
         }        
