@@ -77,8 +77,7 @@ public class DataServicePlayer
     {
         var dataBasename = "PlayerTable.db";
         var filepath = string.Format("{0}/{1}", Application.temporaryCachePath, dataBasename);
-        var dbPath = filepath;
-        _connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        _connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
         _connection.CreateTable<PlayerBean>();
         // Creates an empty player row if the table is empty, so later calls always find a row.
         _player = GetPlayer();
@@ -277,8 +276,7 @@ public class DataServiceScore : BaseDatabase
     {
         var dataBasename = "ScoreTable.db";
         var filepath = string.Format("{0}/{1}", Application.temporaryCachePath, dataBasename);
-        var dbPath = filepath;
-        _connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        _connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
         _connection.CreateTable<Score>();
         _score = GetScore();
     }
@@ -299,8 +297,8 @@ public class DataServiceScore : BaseDatabase
         {
             if (_connection.Table<Score>().Count() == 0)
             {
-                var newPlayer = new Score();
-                _connection.Insert(newPlayer);
+                var newScore = new Score();
+                _connection.Insert(newScore);
             }
 
             _score = _connection.Table<Score>().First();
