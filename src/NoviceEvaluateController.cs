@@ -149,13 +149,6 @@ public class NoviceEvaluateController : MonoBehaviour
         yield return new WaitForSeconds(EvaluateAnimation.clip.length);
         uIController.SetNoviceEvaluatePanel(false);
 
-        int allStep = 0;
-
-        for (int a = 0; a < EvaluateSprites.Length; a++)
-        {
-            allStep += EvaluateSprites[a].Length;
-        }
-
         // Touch input is only switched back on after the level has loaded, through the
         // LoadedHandler callback.
         gameController.LevelUpgrade(delegate {
