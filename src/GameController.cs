@@ -335,7 +335,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener
 
     Player_AvatarContrillerBase Avatar(int side)
     {
-        return side == 0 ? (Player_AvatarContrillerBase)leftPlayer_AvatarController : rightPlayer_AvatarController;
+        return side == 0 ? leftPlayer_AvatarController : rightPlayer_AvatarController;
     }
 
     public override void PlayAudio(string audioName)
@@ -614,18 +614,18 @@ public class GameController : GameControllerBase, IMusicBeatsListener
     protected int GetbeatDataFlyTime(int LeapPosAndCount, int flytime)
     {
         int NoNeedLeapFlyTime = 1;
-        int beartimer = 0;
+        int beatTimer = 0;
 
         if (LeapPosAndCount == 1)
         {
             NoNeedLeapFlyTime = 3;
 
-            beartimer = 1 + NoNeedLeapFlyTime * flytime;
+            beatTimer = 1 + NoNeedLeapFlyTime * flytime;
         }
         else
         {
-            beartimer = flytime;
+            beatTimer = flytime;
         }
-        return beartimer;
+        return beatTimer;
     }
 }
