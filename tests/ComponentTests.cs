@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The first commit's components on the engine stand-in: touch, countdown, avatars, expressions,
+/// The game's components on the engine stand-in: touch, countdown, avatars, expressions,
 /// the monkey, the note pool, self-removing effects and letter spacing.
 /// </summary>
 public class ComponentTests
